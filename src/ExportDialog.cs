@@ -242,6 +242,7 @@ namespace taldario.Images2PDF
                         System.Drawing.Image objImage = System.Drawing.Image.FromFile(fileName);
                         try
                         {
+                            objImage.SelectActiveFrame(FrameDimension.Page, this.images[i].frameIndex);
                             int width = objImage.Width;
                             int height = objImage.Height;
                             pageWidth = (((double)width) / (double)objImage.HorizontalResolution) * 2.54 * 10.0;
