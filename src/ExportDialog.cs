@@ -263,8 +263,8 @@ namespace taldario.Images2PDF
                                 this.images[i].frameIndex = 0;
 
                                 fileName = tempFileName;
-                                pageWidth = (((double)newImageSize.Width) / (double)objImage.HorizontalResolution) * 2.54 * 10.0;
-                                pageHeight = (((double)newImageSize.Height) / (double)objImage.VerticalResolution) * 2.54 * 10.0;
+                                pageWidth = (((double)newImageSize.Width) / ((double)objImage.HorizontalResolution * exportParameters.ReducedResolution / 100.0)) * 2.54 * 10.0;
+                                pageHeight = (((double)newImageSize.Height) / ((double)objImage.VerticalResolution * exportParameters.ReducedResolution / 100.0)) * 2.54 * 10.0;
                                 usedJpegReCompression = false;
                             }
                         }

@@ -41,7 +41,7 @@ namespace taldario.Images2PDF.Tests
             string pdf = File.ReadAllText(dialog.tempFilename, Encoding.GetEncoding(28591));
             Assert.Contains("/Count 3 ", pdf);
             Assert.Contains("/MediaBox [0 0 595.276 841.89]", pdf);
-            Assert.Contains("/MediaBox [0 0 28.8 10.8]", pdf); // the TIFF's second page, 80 x 30 pixels at 100 dpi, halved
+            Assert.Contains("/MediaBox [0 0 57.6 21.6]", pdf); // the TIFF's second page, 80 x 30 pixels at 100 dpi: halved pixels keep the page size
             Assert.Contains("/Title <FEFF0054002800310029>", pdf);
             Assert.Contains("/PageLayout /TwoColumnLeft", pdf);
             Assert.Contains("/Width 100 /Height 50", pdf);
