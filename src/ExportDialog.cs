@@ -194,7 +194,7 @@ namespace taldario.Images2PDF
             {
                 //file sizes
                 List<ImageDataObject> images = new List<ImageDataObject>();
-                Dictionary<string, int> fileAlreadyAded = new Dictionary<string, int>(); // fileName+"|"+frameIndex ; index
+                Dictionary<string, int> fileAlreadyAdded = new Dictionary<string, int>(); // fileName+"|"+frameIndex ; index
 
                 for (int i = 0; i < this.images.Count; i++)
                 {
@@ -209,15 +209,15 @@ namespace taldario.Images2PDF
 
                     ImageDataObject myImageDataObject = new ImageDataObject(fileName.ToLower(), this.images[i].fileSize, this.images[i].frameIndex);
 
-                    foreach (ImageDataObject object1 in images)
+                    foreach (ImageDataObject addedImage in images)
                     {
-                        if (object1.fileName.Equals(fileName, System.StringComparison.CurrentCultureIgnoreCase))
+                        if (addedImage.fileName.Equals(fileName, System.StringComparison.CurrentCultureIgnoreCase))
                         {
                             fileAdded = true;
 
-                            foreach (ImageDataObject object2 in images)
+                            foreach (ImageDataObject addedFrame in images)
                             {
-                                if (object2.frameIndex.Equals(this.images[i].frameIndex))
+                                if (addedFrame.frameIndex.Equals(this.images[i].frameIndex))
                                 {
                                     add = true;
                                     break;
@@ -290,15 +290,15 @@ namespace taldario.Images2PDF
 
                         myPage = this.document.AddPDFObject(page);
 
-                        if (!fileAlreadyAded.ContainsKey(fileName.ToLower() + "|" + this.images[i].frameIndex.ToString()))
+                        if (!fileAlreadyAdded.ContainsKey(fileName.ToLower() + "|" + this.images[i].frameIndex.ToString()))
                         {
                             image = new Document.Image(fileName, this.images[i].frameIndex, usedJpegReCompression, (long)exportParameters.JPEGQuality, this.images[i].rotation);
                             myImage = this.document.AddPDFObject(image);
-                            fileAlreadyAded.Add(fileName.ToLower() + "|" + this.images[i].frameIndex.ToString(), myImage);
+                            fileAlreadyAdded.Add(fileName.ToLower() + "|" + this.images[i].frameIndex.ToString(), myImage);
                         }
                         else
                         {
-                            myImage = fileAlreadyAded[fileName.ToLower() + "|" + this.images[i].frameIndex.ToString()];
+                            myImage = fileAlreadyAdded[fileName.ToLower() + "|" + this.images[i].frameIndex.ToString()];
                         }
 
                         if (this.images[i].paperSize == PaperSize.Fitted)
