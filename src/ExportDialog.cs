@@ -202,7 +202,7 @@ namespace taldario.Images2PDF
                     int imageFrameIndex = this.images[i].frameIndex;
                     bool usedJpegReCompression = exportParameters.JPEGReCompression;
 
-                    fileName = (string)this.images[i].fileName;
+                    fileName = this.images[i].fileName;
 
                     bool add = false;
                     bool fileAdded = false;
@@ -243,18 +243,16 @@ namespace taldario.Images2PDF
                         try
                         {
                             objImage.SelectActiveFrame(FrameDimension.Page, this.images[i].frameIndex);
-                            int width = objImage.Width;
-                            int height = objImage.Height;
-                            pageWidth = (((double)width) / (double)objImage.HorizontalResolution) * 2.54 * 10.0;
-                            pageHeight = (((double)height) / (double)objImage.VerticalResolution) * 2.54 * 10.0;
+                            pageWidth = (((double)objImage.Width) / objImage.HorizontalResolution) * 2.54 * 10.0;
+                            pageHeight = (((double)objImage.Height) / objImage.VerticalResolution) * 2.54 * 10.0;
 
                             //image size reduction
                             if (exportParameters.ReducedResolution != 100)
                             {
                                 tempFileName = Path.GetTempFileName();
                                 //calculate size
-                                int tempWidth = (int)(((float)exportParameters.ReducedResolution / 100.0) * (float)objImage.Width);
-                                int tempHeight = (int)(((float)exportParameters.ReducedResolution / 100.0) * (float)objImage.Height);
+                                int tempWidth = (int)((exportParameters.ReducedResolution / 100.0) * objImage.Width);
+                                int tempHeight = (int)((exportParameters.ReducedResolution / 100.0) * objImage.Height);
                                 Size newSize = new System.Drawing.Size(tempWidth, tempHeight);
 
                                 System.Drawing.Size newImageSize;
@@ -292,7 +290,7 @@ namespace taldario.Images2PDF
 
                         if (!fileAlreadyAdded.ContainsKey(fileName.ToLower() + "|" + this.images[i].frameIndex.ToString()))
                         {
-                            image = new Document.Image(fileName, this.images[i].frameIndex, usedJpegReCompression, (long)exportParameters.JPEGQuality, this.images[i].rotation);
+                            image = new Document.Image(fileName, this.images[i].frameIndex, usedJpegReCompression, exportParameters.JPEGQuality, this.images[i].rotation);
                             myImage = this.document.AddPDFObject(image);
                             fileAlreadyAdded.Add(fileName.ToLower() + "|" + this.images[i].frameIndex.ToString(), myImage);
                         }
